@@ -1,0 +1,126 @@
+using UnityEngine;
+using TMPro;
+
+/// <summary>
+/// Daily panel: tracks the consecutive-login count and a 30-day reward calendar saved in
+/// PlayerPrefs under "SaveDayDaily".
+/// </summary>
+public class PanelDailyControl : MonoBehaviour
+{
+    public static PanelDailyControl Ins;
+    public Transform ContentDLogin;
+    public Transform ContentDQuest;
+    public GameObject ItemLogin;
+    public GameObject ItemQuest;
+    public GameObject DailyLogin;
+    public GameObject DailyQuest;
+    public GameObject DailyBonus;
+
+    public Sprite ImgLoginOn;
+    public Sprite ImgLoginOff;
+
+    public Sprite ImgQuestOn;
+    public Sprite ImgQuestOff;
+
+    public Sprite ImgBonusOn;
+    public Sprite ImgBonusOff;
+
+    public TextMeshProUGUI TxtTitle;
+
+    public static SaveDay SaveDayDaily;
+
+    private void Awake()
+    {
+        // Ins and SaveDayDaily must be set in Awake, before any other script reads them.
+        Ins = this;
+        GetDataSaveDay();
+        SetDayReward();
+    }
+
+    public void BackClick()
+    {
+        gameObject.SetActive(false);
+    }
+
+    public void GetDataSaveDay()
+    {
+        // On first run, a fresh calendar is written first so the parse below always has data.
+        if (PlayerPrefs.GetString("SaveDayDaily", string.Empty) == string.Empty)
+        {
+            SetDataSaveDay();
+        }
+
+        string jsonSaveDayDaily = PlayerPrefs.GetString("SaveDayDaily");
+        SaveDayDaily = JsonUtility.FromJson<SaveDay>(jsonSaveDayDaily);
+    }
+
+    public void SetDayReward()
+    {
+        int dayCurrent = System.DateTime.Now.Day;
+        // Compares day-of-month only. Only a difference of exactly 1 counts as a consecutive
+        // login; any other change resets the streak to 0.
+        if (dayCurrent != SaveDayDaily.DayCurrent)
+        {
+            if (dayCurrent - SaveDayDaily.DayCurrent == 1)
+            {
+                CreatDataJson.SaveAchievement.DailyLogin++;
+                CreatDataJson.SaveSetAchievement();
+            }
+            else
+            {
+                CreatDataJson.SaveAchievement.DailyLogin = 0;
+                CreatDataJson.SaveSetAchievement();
+            }
+
+            // The calendar moves to the next reward only if the current one was claimed. DayReward
+            // is 1-based, so it must stay between 1 and 30.
+            if (SaveDayDaily.ReceivedDate[SaveDayDaily.DayReward - 1] == true)
+            {
+                SaveDayDaily.DayReward++;
+            }
+
+            // Counts down from 30 once per new day. At -1 the whole calendar restarts from day 1.
+            SaveDayDaily.NumberDayReset--;
+            SaveDayDaily.DayCurrent = System.DateTime.Now.Day;
+        }
+
+        if (SaveDayDaily.NumberDayReset == -1)
+        {
+            // SetDataSaveDay writes only to PlayerPrefs, so the save below still stores the
+            // in-memory state over it.
+            SetDataSaveDay();
+        }
+
+        SetSaveDataSaveDay();
+    }
+
+    void SetDataSaveDay()
+    {
+        SaveDay saveDayObj = new SaveDay()
+        {
+            DayReward = 1,
+            DayCurrent = System.DateTime.Now.Day,
+            NumberDayReset = 30,
+            ReceivedDate = new bool[30]
+        };
+        string jsonSaveDayDaily = JsonUtility.ToJson(saveDayObj, true);
+        PlayerPrefs.SetString("SaveDayDaily", jsonSaveDayDaily);
+    }
+
+    public static void SetSaveDataSaveDay()
+    {
+        string jsonSaveDayDaily = JsonUtility.ToJson(SaveDayDaily, true);
+        PlayerPrefs.SetString("SaveDayDaily", jsonSaveDayDaily);
+        // Reloading from the written JSON keeps the static copy exactly matching what was saved.
+        SaveDayDaily = JsonUtility.FromJson<SaveDay>(jsonSaveDayDaily);
+    }
+}
+
+[System.Serializable]
+public class SaveDay
+{
+    public int DayReward;
+    public int DayCurrent;
+    public int NumberDayReset;
+    public bool[] ReceivedDate;
+}

@@ -1,0 +1,50 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TriggerGround : ItemBase
+{
+    /// <summary>
+    /// Guards against handling more than one impact before despawn; OnEnable clears it because
+    /// pooled instances are reused.
+    /// </summary>
+    private bool check;
+    public float Dame;
+    private void OnEnable()
+    {
+        check = false;
+    }
+    public void OnTriggerEnter2D(Collider2D other)
+    {
+        // Hitting the ground shatters the object without damage; hitting the player deals Dame
+        // first.
+        if (other.CompareTag(TagAndPrefaps.GroundTag) && check == false)
+        {
+            check = true;
+            GameData.Instance.effects.Spawn(TagAndPrefaps.Ins._effects.Davo, transform.position, transform.rotation);
+            GameData.Instance.effects.Despawn(transform);
+        }
+        else if (other.CompareTag(TagAndPrefaps.PlayerTag) && check == false)
+        {
+            check = true;
+            other.GetComponent<PlayerController>().XuLyMauPlayer(-Dame);
+            GameData.Instance.effects.Spawn(TagAndPrefaps.Ins._effects.Davo, transform.position, transform.rotation);
+            GameData.Instance.effects.Despawn(transform);
+        }
+    }
+
+    /// <summary>
+    /// Being hit also destroys it once, with the Da_no effect instead of Davo.
+    /// </summary>
+    public override void XuLyHp(float Dame)
+    {
+        if (check)
+        {
+            return;
+        }
+
+        check = true;
+        base.XuLyHp(Dame);
+        GameData.Instance.effects.Spawn(TagAndPrefaps.Ins._effects.Da_no, transform.position, transform.rotation);
+        GameData.Instance.effects.Despawn(transform);
+    }
+}
