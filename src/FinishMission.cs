@@ -1,5 +1,4 @@
 using System.Collections;
-using Doozy.Engine.UI;
 using UnityEngine;
 
 public class FinishMission : ItemBase
@@ -18,6 +17,7 @@ public class FinishMission : ItemBase
                 GameData.Instance.PanelMainMenu.GetComponent<MainMenuControl>().PlayerUi.gameObject.SetActive(true);
                 GameData.Instance.PanelMainMenu.GetComponent<MainMenuControl>().EffectPlayerUi.gameObject.SetActive(true);
                 PlayerPrefs.SetInt("toturial",1);
+                GameData.Instance.Level = CreatDataJson.SaveDataInfo.MaxLevel;
             }else{
                 GameData.Instance.Level =GameData.Instance.Level+1;
             // MaxLevel only grows, so replaying an earlier level never lowers saved progress; it

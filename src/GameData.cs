@@ -5,11 +5,8 @@ using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using TMPro;
-using Firebase.Analytics;
-using Firebase.Database;
 using Com.LuisPedroFonseca.ProCamera2D;
 
 public class GameData : MonoBehaviour
@@ -727,12 +724,12 @@ public class GameData : MonoBehaviour
         // opens instead.
         if (CreatDataJson.SaveDataInfo.Stamina >= 6)
         {
-            // UseStamina is changed by the same 6 in the opposite direction.
+            // The 6 stamina spent is counted as used for the daily stamina quests.
             CreatDataJson.SaveDataInfo.Stamina -= 6;
             CreatDataJson.SaveSetDataInfo();
             OnStaminaChanged?.Invoke(CreatDataJson.SaveDataInfo.Stamina);
             //Achievement
-            CreatDataJson.SaveAchievement.UseStamina -= 6;
+            CreatDataJson.SaveAchievement.UseStamina += 6;
             CreatDataJson.SaveSetAchievement();
 
             SoundController.Instance.PlaySound(SoundController.Instance.Sound.Ui_Button_In);
@@ -752,7 +749,7 @@ public class GameData : MonoBehaviour
             CreatDataJson.SaveSetDataInfo();
             OnStaminaChanged?.Invoke(CreatDataJson.SaveDataInfo.Stamina);
             //Achievement
-            CreatDataJson.SaveAchievement.UseStamina -= 6;
+            CreatDataJson.SaveAchievement.UseStamina += 6;
             CreatDataJson.SaveSetAchievement();
 
             SoundController.Instance.PlaySound(SoundController.Instance.Sound.Ui_Button_out);

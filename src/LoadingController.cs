@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using DG.Tweening;
-using DG.Tweening.Plugins.Options;
 
 
 public class LoadingController : MonoBehaviour

@@ -1,4 +1,3 @@
-using CodeStage.AntiCheat.ObscuredTypes;
 using DG.Tweening;
 using TMPro;
 using UnityEngine;
@@ -29,6 +28,32 @@ public class PanelAchievementControl: MonoBehaviour
     {
         // Starts on the quest tab: quest image selected and daily scroll shown.
         SetImgButton(img_quest,img_achie,img_quest);
+        CreateItemDaily();
+    }
+    /// <summary>
+    /// One quest row per TypeDailyQuest under ContentDaily, named after its type. The template is
+    /// inactive while it is cloned, so a row's Awake and OnEnable wait until its DailyData, reward
+    /// icons and texts are set.
+    /// </summary>
+    void CreateItemDaily()
+    {
+        bool templateActive = ItemDaily.activeSelf;
+        ItemDaily.SetActive(false);
+        foreach (TypeDailyQuest type in System.Enum.GetValues(typeof(TypeDailyQuest)))
+        {
+            GameObject row = Instantiate(ItemDaily, ContentDaily);
+            row.name = type.ToString();
+            ItemDailyQuest _script = row.GetComponent<ItemDailyQuest>();
+            _script.LoadData("DailyQuest/" + type);
+            ConfigItemAchievement reward = _script.DailyData.CftypeItem[0];
+            SetImgquest(reward.ItemAchis1, _script, _script.ImgReward1);
+            SetImgquest(reward.ItemAchis2, _script, _script.ImgReward2);
+            _script.TxtReward1.text = reward.Value1.ToString();
+            _script.TxtReward2.text = reward.Value2.ToString();
+            _script.TxtDes.text = _script.DailyData.Description;
+            row.SetActive(true);
+        }
+        ItemDaily.SetActive(templateActive);
     }
     void Start()
     {

@@ -35,6 +35,18 @@ public class PanelDailyControl : MonoBehaviour
         Ins = this;
         GetDataSaveDay();
         SetDayReward();
+        // The 30 calendar tiles, Id 1 to 30. Id and the reward data are set right after
+        // Instantiate, before the tile's Start reads them.
+        for (int id = 1; id <= 30; id++)
+        {
+            GameObject tile = Instantiate(ItemLogin, ContentDLogin);
+            tile.name = "Day" + id;
+            ItemDailyLogin _script = tile.GetComponent<ItemDailyLogin>();
+            _script.Id = id;
+            _script.LoadData("DailyLogin/Day" + id);
+            _script.TxtDay.text = "Day " + id;
+            _script.TxtNumber.text = _script.DailyData.Number.ToString();
+        }
     }
 
     public void BackClick()

@@ -21,14 +21,14 @@ public class TriggerGround : ItemBase
         {
             check = true;
             GameData.Instance.effects.Spawn(TagAndPrefaps.Ins._effects.Davo, transform.position, transform.rotation);
-            GameData.Instance.effects.Despawn(transform);
+            GameData.Instance.obstacles.Despawn(transform);
         }
         else if (other.CompareTag(TagAndPrefaps.PlayerTag) && check == false)
         {
             check = true;
             other.GetComponent<PlayerController>().XuLyMauPlayer(-Dame);
             GameData.Instance.effects.Spawn(TagAndPrefaps.Ins._effects.Davo, transform.position, transform.rotation);
-            GameData.Instance.effects.Despawn(transform);
+            GameData.Instance.obstacles.Despawn(transform);
         }
     }
 
@@ -45,6 +45,6 @@ public class TriggerGround : ItemBase
         check = true;
         base.XuLyHp(Dame);
         GameData.Instance.effects.Spawn(TagAndPrefaps.Ins._effects.Da_no, transform.position, transform.rotation);
-        GameData.Instance.effects.Despawn(transform);
+        GameData.Instance.obstacles.Despawn(transform);
     }
 }

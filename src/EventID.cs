@@ -1,0 +1,11 @@
+/// <summary>
+/// Events sent through EventDispatcher.
+/// </summary>
+public enum EventID
+{
+    BuyGemSucess,
+    BuyGemMonth,
+    BuyCoinSuccess,
+    BuyStaminaSuccess,
+    ShopItem
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Item prefab component: the item's data.
+/// </summary>
+public class ItemControll : MonoBehaviour
+{
+    public Items Infomations;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "RemoveAds", menuName = "Shop/Remove Ads Config", order = 3)]
+
+public class RemoveAdsConfig : ScriptableObject
+{
+}

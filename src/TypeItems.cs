@@ -1,0 +1,10 @@
+/// <summary>
+/// Equipment shop tabs.
+/// </summary>
+public enum TypeItems
+{
+    Weapon,
+    Armor,
+    Artifact,
+    Spell
+}

@@ -1,0 +1,1 @@
+using System;using UnityEngine;[Serializable]public class enemy{public GameObject Wolf;}

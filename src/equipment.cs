@@ -1,0 +1,1 @@
+using System;using UnityEngine;[Serializable]public class equipment{public GameObject Sword1;public GameObject Sword2;public GameObject Sword3;public GameObject Armor1;public GameObject Armor2;public GameObject Artifact1;public GameObject Artifact2;public GameObject Spell1;public GameObject Spell2;}

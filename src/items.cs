@@ -1,0 +1,1 @@
+using System;using UnityEngine;[Serializable]public class items{public GameObject bag;public GameObject bread;public GameObject meats;public GameObject stamina;public GameObject superbag;public GameObject ticket;public GameObject tres;public GameObject x2coin;}
