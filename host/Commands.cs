@@ -28,7 +28,7 @@ public static class Commands
             if (args[0] != "show")
             {
                 // A frame is drawn after each line, so whatever was just shown has started.
-                SceneLoop.Step(0f);
+                SceneLoop.Step(0.02f);
             }
             return result;
         }

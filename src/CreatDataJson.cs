@@ -66,15 +66,16 @@ public class CreatDataJson : MonoBehaviour
     }
 
     /// <summary>
-    /// Equipment Ids start at 1, so a missing slot or one with Id 0 is empty.
+    /// A slot holds the owned piece itself, so its index in ListDataEquip can be found. Equipment
+    /// Ids start at 1, so a missing slot or one with Id 0 is empty.
     /// </summary>
     static Equipments Slot(Equipments saved)
     {
-        if (saved == null || saved.Id <= 0)
+        if (saved == null)
         {
             return null;
         }
-        return saved;
+        return ListDataEquip.Find(piece => piece.Type == saved.Type && piece.Id == saved.Id);
     }
 
     public static void SaveSetDataPlayer()

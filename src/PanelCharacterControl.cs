@@ -47,8 +47,7 @@ public class PanelCharacterControl : MonoBehaviour
     GameObject _panelAbilitiInfo;
 
     /// <summary>
-    /// Shard cost of the next rank. LoadText sets it from the current rank; at rank 4 it is not
-    /// reassigned and keeps its previous value.
+    /// Shard cost of the next rank. LoadText sets it from the current rank; at rank 4 there is none.
     /// </summary>
     int _rankUp = 0;
     /// <summary>
@@ -150,6 +149,7 @@ public class PanelCharacterControl : MonoBehaviour
             _btnAbilitiA.interactable = true;
             _btnAbilitiS.interactable = true;
             // At rank 4 the shard label reads "max" in place of a cost.
+            _rankUp = 0;
             _textShard.text = "max" ;
         }
         else
@@ -206,9 +206,9 @@ public class PanelCharacterControl : MonoBehaviour
             stringBuilder.Append("SellCost: " + CreatDataJson.ChangeAmor.SellCost);
             string itemInfo = stringBuilder.ToString();
 
-            // The first argument is 0 for every slot, so the slot is set by TypeSlotEquip, not by
-            // this value.
-            GameData.Instance.ShowPanelEquipInfo(0, ImgGiap.sprite, itemName, Class, itemInfo);
+            // The first argument is the equipped piece's index in ListDataEquip; the slot is set by
+            // TypeSlotEquip.
+            GameData.Instance.ShowPanelEquipInfo(CreatDataJson.ListDataEquip.IndexOf(CreatDataJson.ChangeAmor), ImgGiap.sprite, itemName, Class, itemInfo);
         }
     }
 
@@ -242,7 +242,7 @@ public class PanelCharacterControl : MonoBehaviour
             stringBuilder.Append("SellCost: " + CreatDataJson.ChangeSword.SellCost);
             string itemInfo = stringBuilder.ToString();
 
-            GameData.Instance.ShowPanelEquipInfo(0, ImgVukhi.sprite, itemName, Class, itemInfo);
+            GameData.Instance.ShowPanelEquipInfo(CreatDataJson.ListDataEquip.IndexOf(CreatDataJson.ChangeSword), ImgVukhi.sprite, itemName, Class, itemInfo);
         }
     }
 
@@ -276,7 +276,7 @@ public class PanelCharacterControl : MonoBehaviour
             stringBuilder.Append("SellCost: " + CreatDataJson.ChangeArtifact.SellCost);
             string itemInfo = stringBuilder.ToString();
 
-            GameData.Instance.ShowPanelEquipInfo(0, ImgCovat.sprite, itemName, Class, itemInfo);
+            GameData.Instance.ShowPanelEquipInfo(CreatDataJson.ListDataEquip.IndexOf(CreatDataJson.ChangeArtifact), ImgCovat.sprite, itemName, Class, itemInfo);
         }
     }
 
@@ -314,7 +314,7 @@ public class PanelCharacterControl : MonoBehaviour
             stringBuilder.Append("SellCost: " + CreatDataJson.ChangeSpell1.SellCost);
             string itemInfo = stringBuilder.ToString();
 
-            GameData.Instance.ShowPanelEquipInfo(0, ImgSpell1.sprite, itemName, Class, itemInfo);
+            GameData.Instance.ShowPanelEquipInfo(CreatDataJson.ListDataEquip.IndexOf(CreatDataJson.ChangeSpell1), ImgSpell1.sprite, itemName, Class, itemInfo);
         }
     }
 
@@ -348,7 +348,7 @@ public class PanelCharacterControl : MonoBehaviour
             stringBuilder.Append("SellCost: " + CreatDataJson.ChangeSpell2.SellCost);
             string itemInfo = stringBuilder.ToString();
 
-            GameData.Instance.ShowPanelEquipInfo(0, ImgSpell2.sprite, itemName, Class, itemInfo);
+            GameData.Instance.ShowPanelEquipInfo(CreatDataJson.ListDataEquip.IndexOf(CreatDataJson.ChangeSpell2), ImgSpell2.sprite, itemName, Class, itemInfo);
         }
     }
 

@@ -98,9 +98,10 @@ public class PanelDailyControl : MonoBehaviour
 
         if (SaveDayDaily.NumberDayReset == -1)
         {
-            // SetDataSaveDay writes only to PlayerPrefs, so the save below still stores the
-            // in-memory state over it.
+            // SetDataSaveDay writes only to PlayerPrefs, so the fresh calendar is read back before
+            // the save below.
             SetDataSaveDay();
+            GetDataSaveDay();
         }
 
         SetSaveDataSaveDay();

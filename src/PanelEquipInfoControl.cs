@@ -88,31 +88,30 @@ public class PanelEquipInfoControl : MonoBehaviour
     }
 
     /// <summary>
-    /// Removes the piece at Index and pays its SellCost. A slot holding that piece (same Type and
-    /// Id) empties.
+    /// Removes the piece at Index and pays its SellCost. A slot holding that piece empties.
     /// </summary>
     public void BtnSellClick()
     {
         SoundController.Instance.PlaySound(SoundController.Instance.Sound.Ui_Sell, 1);
         Equipments piece = CreatDataJson.ListDataEquip[Index];
         CreatDataJson.ListDataEquip.RemoveAt(Index);
-        if (IsSamePiece(CreatDataJson.ChangeSword, piece))
+        if (CreatDataJson.ChangeSword == piece)
         {
             CreatDataJson.ChangeSword = null;
         }
-        if (IsSamePiece(CreatDataJson.ChangeAmor, piece))
+        if (CreatDataJson.ChangeAmor == piece)
         {
             CreatDataJson.ChangeAmor = null;
         }
-        if (IsSamePiece(CreatDataJson.ChangeArtifact, piece))
+        if (CreatDataJson.ChangeArtifact == piece)
         {
             CreatDataJson.ChangeArtifact = null;
         }
-        if (IsSamePiece(CreatDataJson.ChangeSpell1, piece))
+        if (CreatDataJson.ChangeSpell1 == piece)
         {
             CreatDataJson.ChangeSpell1 = null;
         }
-        if (IsSamePiece(CreatDataJson.ChangeSpell2, piece))
+        if (CreatDataJson.ChangeSpell2 == piece)
         {
             CreatDataJson.ChangeSpell2 = null;
         }
@@ -125,11 +124,6 @@ public class PanelEquipInfoControl : MonoBehaviour
         // The sold piece leaves the open list, so the list is rebuilt with the new indexes.
         GameData.Instance.PanelInventory.GetComponent<PanelInventoryControl>().Refresh();
         UpdateAfterChange();
-    }
-
-    bool IsSamePiece(Equipments slot, Equipments piece)
-    {
-        return slot != null && slot.Type == piece.Type && slot.Id == piece.Id;
     }
 
     /// <summary>

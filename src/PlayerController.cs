@@ -53,7 +53,7 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     public void XuLyMauPlayer(float delta)
     {
-        if (GameData.Instance.IsLose)
+        if (GameData.Instance.IsLose || GameData.Instance.IsWin)
         {
             return;
         }

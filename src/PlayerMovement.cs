@@ -45,7 +45,7 @@ public class PlayerMovement : MonoBehaviour
             _speedY -= Gravity * Time.deltaTime;
             pos.y += _speedY * Time.deltaTime;
             Falling_bool = _speedY < 0;
-            if (pos.y <= 0)
+            if (pos.y <= 0 && _speedY <= 0)
             {
                 pos.y = 0;
                 Land();
