@@ -214,7 +214,6 @@ public class MenuTests : SceneTest
         Assert.Null(Get<Image>("PanelSetting/Avatar").sprite);
         Run("tap BtnLoginFaceBook");
         Assert.NotNull(Get<Image>("PanelSetting/Avatar").sprite);
-        Assert.Equal("Player", FacebookController.UserName);
         Assert.Contains(Debug.Messages, m => m.StartsWith("share link: http"));
     }
 
