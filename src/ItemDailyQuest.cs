@@ -92,8 +92,9 @@ public class ItemDailyQuest : MonoBehaviour
 		
 	}
 	/// <summary>
-	/// Starts a new day when the stored day of the month differs from today. It deletes every
-	/// per-day claim key and the claim count, so all quests can be claimed again.
+	/// Starts a new day when the day of the quests' last reset ("DayResetQuest", on a first run the
+	/// login calendar's day) differs from today. It deletes every per-day claim key and the claim
+	/// count, so all quests can be claimed again, and records today as that day.
 	/// </summary>
 	void SetReward()
 	{
@@ -103,7 +104,7 @@ public class ItemDailyQuest : MonoBehaviour
 		int dayCpl = DateTime.Now.Day;
 		// Compares only the day of the month, so a saved 5 and today's 5 in a later month count as
 		// the same day.
-		if (dayCpl != SaveDayDaily.DayCurrent)
+		if (dayCpl != PlayerPrefs.GetInt("DayResetQuest", SaveDayDaily.DayCurrent))
 		{
 			PlayerPrefs.DeleteKey("ClampAllRequest");
 			PlayerPrefs.DeleteKey("ClampQuestGem");
@@ -119,6 +120,7 @@ public class ItemDailyQuest : MonoBehaviour
 			PlayerPrefs.DeleteKey("Finish3Mission");
 
 		}
+		PlayerPrefs.SetInt("DayResetQuest", dayCpl);
 
 	}
 

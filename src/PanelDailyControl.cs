@@ -91,12 +91,13 @@ public class PanelDailyControl : MonoBehaviour
                 SaveDayDaily.DayReward++;
             }
 
-            // Counts down from 30 once per new day. At -1 the whole calendar restarts from day 1.
+            // Counts down from 30 once per new day. At 0, the day after the 30th, the whole calendar
+            // restarts from day 1.
             SaveDayDaily.NumberDayReset--;
             SaveDayDaily.DayCurrent = System.DateTime.Now.Day;
         }
 
-        if (SaveDayDaily.NumberDayReset == -1)
+        if (SaveDayDaily.NumberDayReset == 0)
         {
             // SetDataSaveDay writes only to PlayerPrefs, so the fresh calendar is read back before
             // the save below.

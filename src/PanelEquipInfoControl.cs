@@ -55,8 +55,8 @@ public class PanelEquipInfoControl : MonoBehaviour
     }
 
     /// <summary>
-    /// Empties the slot GameData.TypeSlotEquip names. For spells the first slot empties if it is
-    /// set, else the second.
+    /// Empties the slot GameData.TypeSlotEquip names. For spells it is the spell slot that holds the
+    /// piece at Index.
     /// </summary>
     public void BtnUnEquipClick()
     {
@@ -73,7 +73,7 @@ public class PanelEquipInfoControl : MonoBehaviour
                 CreatDataJson.ChangeArtifact = null;
                 break;
             case TagAndPrefaps.spell:
-                if (CreatDataJson.ChangeSpell1 != null)
+                if (CreatDataJson.ChangeSpell1 == CreatDataJson.ListDataEquip[Index])
                 {
                     CreatDataJson.ChangeSpell1 = null;
                 }

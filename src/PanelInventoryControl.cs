@@ -4,7 +4,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Inventory: each tab lists what the player owns of one kind under Content. A tap on an owned
-/// piece of equipment opens the equip-info panel for it; items are only listed.
+/// piece of equipment opens the equip-info panel for it, offering Sell and UnEquip for a worn
+/// piece and Sell and Change for any other; items are only listed.
 /// </summary>
 public class PanelInventoryControl : MonoBehaviour
 {
@@ -104,6 +105,11 @@ public class PanelInventoryControl : MonoBehaviour
             row.GetComponent<Button>().onClick.AddListener(() =>
             {
                 SoundController.Instance.PlaySound(SoundController.Instance.Sound.Ui_Button_In, 1);
+                bool worn = piece == CreatDataJson.ChangeSword || piece == CreatDataJson.ChangeAmor || piece == CreatDataJson.ChangeArtifact
+                    || piece == CreatDataJson.ChangeSpell1 || piece == CreatDataJson.ChangeSpell2;
+                GameData.Instance.ActiveBtnSell = true;
+                GameData.Instance.ActiveBtnUnEquip = worn;
+                GameData.Instance.ActiveBtnChange = !worn;
                 GameData.Instance.ShowPanelEquipInfo(index, sprite, piece.ItemName, piece.Class.ToString(), GetDetails(piece));
             });
         }

@@ -354,9 +354,10 @@ public class PanelShopNew : MonoBehaviour
         }
 
         // Builds a new Equipments record field by field, so the saved entry does not share the
-        // prefab's Infomations object; Rate is not among the copied fields.
+        // prefab's Infomations object.
         Equipments _eq = new Equipments();
         _eq.Id = Info.Infomations.Id;
+        _eq.Rate = Info.Infomations.Rate;
         _eq.Type = Info.Infomations.Type;
         _eq.ItemName = Info.Infomations.ItemName;
         _eq.Class = Info.Infomations.Class;

@@ -21,6 +21,7 @@ public class DailyTests : SceneTest
         var day = Saved;
         day.DayCurrent = DateTime.Now.Day % 28 + 1;
         PlayerPrefs.SetString("SaveDayDaily", JsonUtility.ToJson(day));
+        PlayerPrefs.SetInt("DayResetQuest", day.DayCurrent);
     }
 
     [Fact]
@@ -88,13 +89,20 @@ public class DailyTests : SceneTest
     }
 
     [Fact]
-    public void DailyLogin_CalendarRestartsAfter30Days()
+    public void DailyLogin_CalendarRestartsAfter30ClaimedDays()
     {
         ToMenu();
-        Calendar(30, DateTime.Now.Day % 28 + 1, 0, 30);
-        Run("tap BtnPanelDaily");
-        Assert.Equal(1, Saved.DayReward);
-        Assert.True(Tappable("Day1"));
+        for (int day = 0; day < 32; day++)
+        {
+            Run("tap BtnPanelDaily");
+            string tile = "Day" + (day % 30 + 1);
+            Assert.True(Tappable(tile), tile);
+            Run("tap " + tile);
+            Assert.True(Saved.ReceivedDate[day % 30]);
+            Restart();
+            ToMenu();
+            NewDay();
+        }
     }
 
     void OpenQuests(int level = 3)
@@ -128,19 +136,26 @@ public class DailyTests : SceneTest
         Run("tap PanelAchievement/Back", "tap BtnPanelAchievement", "tap UpgradeHero", "tap PanelAchievement/Back", "tap BtnPanelAchievement");
         Assert.False(Tappable("UpgradeHero"));
 
-        Restart();
-        ToMenu();
-        OpenQuests();
-        Assert.False(Tappable("UpgradeHero"));
-
-        Restart();
-        ToMenu();
-        NewDay();
-        OpenQuests();
+        Assert.False(ClaimableAfterRestart(false));
+        Assert.True(ClaimableAfterRestart(true));
         Assert.False(PlayerPrefs.HasKey("CountClampDaily"));
-        Assert.True(Tappable("UpgradeHero"));
         Run("tap UpgradeHero");
         Assert.Equal(900, Info.Coin);
+
+        // Claimed with the quests opened first on a new day, then the login panel first on the next.
+        Assert.False(ClaimableAfterRestart(false));
+        Assert.True(ClaimableAfterRestart(true, "tap BtnPanelDaily", "tap BackClick"));
+    }
+
+    // Quits and starts again (on a new day if asked), runs the lines, opens the quests.
+    bool ClaimableAfterRestart(bool newDay, params string[] lines)
+    {
+        Restart();
+        ToMenu();
+        if (newDay) NewDay();
+        Run(lines);
+        OpenQuests();
+        return Tappable("UpgradeHero");
     }
 
     [Fact]

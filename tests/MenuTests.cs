@@ -35,6 +35,7 @@ public class MenuTests : SceneTest
         Assert.Equal("100", Tmp("PanelShop/TxtCoin"));
         Assert.Equal(owned + 1, CreatDataJson.ListDataEquip.Count);
         Assert.Equal("Iron Armor", CreatDataJson.ListDataEquip.Last().ItemName);
+        Assert.Equal(1, CreatDataJson.ListDataEquip.Last().Rate);
         Assert.False(Shown("PopupBuy"));
         Run("tap BtnClose");
         Assert.False(Shown("PanelShop"));

@@ -93,12 +93,13 @@ public class PlayTests : SceneTest
     }
 
     [Fact]
-    public void TutorialFinish_PlayLoadsSavedMaxLevel()
+    public void TutorialFinish_PlayLoadsSavedMaxLevel_LastLevelHasNoFinish()
     {
         Info.MaxLevel = 3;
         Do("wait 5", "tap BtnPlay", "wait 14", "enter Finish", "tap BtnAdventure", "tap PanelMapLevel/BtnPlay");
         Assert.Equal(3, Gd.Level);
         Assert.Equal(2, Gd.CreatDataMission.GetComponentsInChildren<EnemyBasic>().Count(e => !(e is EMiniBossController)));
+        Assert.Empty(Gd.CreatDataMission.GetComponentsInChildren<FinishMission>());
     }
 
     [Fact]
@@ -401,6 +402,25 @@ public class PlayTests : SceneTest
         Assert.Equal(650, Info.Coin);
         Restart();
         Assert.Equal("Leather Armor", Assert.Single(CreatDataJson.ListDataEquip).ItemName);
+    }
+
+    [Fact]
+    public void Equipment_InventoryOffersChangeOrUnEquip_SpellUnEquipEmptiesItsOwnSlot()
+    {
+        CreatDataJson.ListDataEquip.Add(Piece("Sword1"));
+        CreatDataJson.ListDataEquip.Add(Piece("Spell1"));
+        CreatDataJson.ListDataEquip.Add(Piece("Spell2"));
+        ToMenu();
+        Do("tap BtnPanelInventory", "tap ButtonWeapons", "tap Equip0");
+        Assert.True(Shown("BtnChange") && Shown("BtnSell"));
+        Assert.False(Shown("BtnUnEquip"));
+        Do("tap BtnChange", "tap Equip0");
+        Assert.True(Shown("BtnUnEquip") && Shown("BtnSell"));
+        Assert.False(Shown("BtnChange"));
+        Do("tap PanelEquipInfo/BtnBack", "tap ButtonSpells", "tap Equip1", "tap BtnChange", "tap Equip2", "tap BtnChange", "tap Equip2", "tap BtnUnEquip");
+        Restart();
+        Assert.Equal(("Iron Sword", "Fire Ball"), (CreatDataJson.ChangeSword.ItemName, CreatDataJson.ChangeSpell1.ItemName));
+        Assert.Null(CreatDataJson.ChangeSpell2);
     }
 
     [Fact]
