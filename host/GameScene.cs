@@ -360,8 +360,6 @@ public static class GameScene
         achievement.ContentAchi = Child(achievement.ScrollAchie.transform, "ContentAchi").transform;
         var quest = new GameObject("ItemDaily", typeof(Image), typeof(Button), typeof(ItemDailyQuest)).GetComponent<ItemDailyQuest>();
         quest.BtnClamp = quest.GetComponent<Button>();
-        // A row's button waits for its goal: some quest checks only ever turn it on.
-        quest.BtnClamp.interactable = false;
         Fill(quest);
         achievement.ItemDaily = quest.gameObject;
         var achieveRow = new GameObject("ItemAchi", typeof(ItemAchievementNew));

@@ -883,6 +883,7 @@ public class GameData : MonoBehaviour
         var list = Resources.Load<ObjectDataInfor>("Data" + level).Infors;
         foreach (var item in list)
         {
+            obj = null;
             if (item.Type == string.Empty)
             {
                 obj = enemy.Spawn(EnemyDict[item.Name]);

@@ -50,7 +50,7 @@ public class ItemDailyQuest : MonoBehaviour
 		countDailyClamp = PlayerPrefs.GetInt("CountClampDaily", 0);
 		
 		// SetReward parses this key, so on first run it is created first, stamped with today's day
-		// of the month.
+		// number.
 		if(PlayerPrefs.GetString("SaveDayDaily", string.Empty) == string.Empty)
 		{
 			SetDataSaveDay();
@@ -101,9 +101,8 @@ public class ItemDailyQuest : MonoBehaviour
 
 		string dataDayStr = PlayerPrefs.GetString("SaveDayDaily");
 		SaveDayDaily = JsonUtility.FromJson<SaveDay>(dataDayStr);
-		int dayCpl = DateTime.Now.Day;
-		// Compares only the day of the month, so a saved 5 and today's 5 in a later month count as
-		// the same day.
+		// Days are counted from DateTime.MinValue, so each date has its own number.
+		int dayCpl = (DateTime.Today - DateTime.MinValue).Days;
 		if (dayCpl != PlayerPrefs.GetInt("DayResetQuest", SaveDayDaily.DayCurrent))
 		{
 			PlayerPrefs.DeleteKey("ClampAllRequest");
@@ -132,7 +131,7 @@ public class ItemDailyQuest : MonoBehaviour
 		SaveDay _saveDayDaily = new SaveDay()
 		{
 			DayReward = 1,
-			DayCurrent = DateTime.Now.Day,
+			DayCurrent = (DateTime.Today - DateTime.MinValue).Days,
 			NumberDayReset = 30,
 			ReceivedDate = new bool[30],
 
@@ -231,7 +230,7 @@ public class ItemDailyQuest : MonoBehaviour
 				break;
 			case TypeDailyQuest.Finish3Mission:
 				// Every later test implies MaxLevel > 3, so the whole condition equals MaxLevel >
-				// 3. Below that, this case leaves the button as it is.
+				// 3.
 				if(CreatDataJson.SaveDataInfo.MaxLevel > 3 ||
 					CreatDataJson.SaveDataInfo.MaxLevel > 6 ||
 					CreatDataJson.SaveDataInfo.MaxLevel > 9 ||
@@ -252,6 +251,10 @@ public class ItemDailyQuest : MonoBehaviour
 					{
 						DisiableBtn();
 					}
+				}
+				else
+				{
+					DisiableBtn();
 				}
 				break;
 			case TypeDailyQuest.Use30Stamina:
@@ -304,6 +307,10 @@ public class ItemDailyQuest : MonoBehaviour
 					{
 						DisiableBtn();
 					}
+				}
+				else
+				{
+					DisiableBtn();
 				}
 				break;
 			case TypeDailyQuest.FinishAllDaily:

@@ -142,8 +142,8 @@ public class LocalCountDown : MonoBehaviour
         }
 
         int timeNeedCount = PlayerPrefs.GetInt(_countTime);
-        // A stored 0 is treated as never saved and gets the full MaxTime.
-        if (timeNeedCount == 0)
+        // Never saved gets the full MaxTime; a stored 0 completes.
+        if (!PlayerPrefs.HasKey(_countTime))
             timeNeedCount = MaxTime;
 
         if (_timeCount.TotalSeconds > timeNeedCount)

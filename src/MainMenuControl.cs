@@ -40,8 +40,8 @@ public class MainMenuControl : MonoBehaviour
         _textCoin.text = CreatDataJson.SaveDataInfo.Coin.ToString();
         _textGem.text = CreatDataJson.SaveDataInfo.Gem.ToString();
 
-        // Subscriptions made in Start are never removed in OnDisable or OnDestroy, so they outlive
-        // this component if it is destroyed.
+        // The static BuyItemSuccess is left in OnDestroy; the dispatcher's listeners end with the
+        // scene's EventDispatcher.
         PanelShopControl.BuyItemSuccess += BuyItemSuccess;
         EventDispatcher.Instance.RegisterListener(EventID.BuyGemSucess, (param) => BuyGemSuccess((int)param));
         EventDispatcher.Instance.RegisterListener(EventID.BuyCoinSuccess, (param) => BuyCoinSuccess((CoinGem)param));
@@ -213,6 +213,7 @@ public class MainMenuControl : MonoBehaviour
     /// </summary>
     void OnDestroy()
     {
+        PanelShopControl.BuyItemSuccess -= BuyItemSuccess;
         if (daysRemain <= 0)
         {
             PlayerPrefs.DeleteKey("BuyGemMonth");

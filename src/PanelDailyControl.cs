@@ -68,9 +68,10 @@ public class PanelDailyControl : MonoBehaviour
 
     public void SetDayReward()
     {
-        int dayCurrent = System.DateTime.Now.Day;
-        // Compares day-of-month only. Only a difference of exactly 1 counts as a consecutive
-        // login; any other change resets the streak to 0.
+        // Days are counted from DateTime.MinValue, so the last of a month and the first of the next
+        // differ by 1. Only a difference of exactly 1 counts as a consecutive login; any other
+        // change resets the streak to 0.
+        int dayCurrent = (System.DateTime.Today - System.DateTime.MinValue).Days;
         if (dayCurrent != SaveDayDaily.DayCurrent)
         {
             if (dayCurrent - SaveDayDaily.DayCurrent == 1)
@@ -94,7 +95,7 @@ public class PanelDailyControl : MonoBehaviour
             // Counts down from 30 once per new day. At 0, the day after the 30th, the whole calendar
             // restarts from day 1.
             SaveDayDaily.NumberDayReset--;
-            SaveDayDaily.DayCurrent = System.DateTime.Now.Day;
+            SaveDayDaily.DayCurrent = dayCurrent;
         }
 
         if (SaveDayDaily.NumberDayReset == 0)
@@ -113,7 +114,7 @@ public class PanelDailyControl : MonoBehaviour
         SaveDay saveDayObj = new SaveDay()
         {
             DayReward = 1,
-            DayCurrent = System.DateTime.Now.Day,
+            DayCurrent = (System.DateTime.Today - System.DateTime.MinValue).Days,
             NumberDayReset = 30,
             ReceivedDate = new bool[30]
         };

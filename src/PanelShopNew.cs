@@ -247,6 +247,7 @@ public class PanelShopNew : MonoBehaviour
                 SetData(sr);
                 break;
         }
+        Icon.SetNativeSize();
     }
 
     /// <summary>

@@ -30,6 +30,10 @@ public class ShopItem : MonoBehaviour
 		CheckIdbuy();
 
 	}
+	void OnDestroy()
+	{
+		PanelShopControl.BuyItemSuccess -= BuyItemSuccess;
+	}
 	void CheckIdbuy()
 	{
 		// Shows the lock when this ID is in the saved purchased list.

@@ -8,6 +8,7 @@ public class DailyTests : SceneTest
     static SaveDataInfo Info => CreatDataJson.SaveDataInfo;
     static bool Tappable(string name) => Get<Button>(name).interactable;
     static SaveDay Saved => JsonUtility.FromJson<SaveDay>(PlayerPrefs.GetString("SaveDayDaily"));
+    static int Day(DateTime date) => (date - DateTime.MinValue).Days;
 
     static void Calendar(int reward, int dayCurrent, int reset, int claimed = 0)
     {
@@ -19,7 +20,7 @@ public class DailyTests : SceneTest
     static void NewDay()
     {
         var day = Saved;
-        day.DayCurrent = DateTime.Now.Day % 28 + 1;
+        day.DayCurrent = Day(DateTime.Today.AddDays(-1));
         PlayerPrefs.SetString("SaveDayDaily", JsonUtility.ToJson(day));
         PlayerPrefs.SetInt("DayResetQuest", day.DayCurrent);
     }
@@ -46,25 +47,27 @@ public class DailyTests : SceneTest
     {
         ToMenu();
         CreatDataJson.SaveAchievement.DailyLogin = 3;
-        Calendar(1, DateTime.Now.Day - 1, 30);
+        Calendar(1, Day(DateTime.Today.AddDays(-1)), 30);
         Run("tap BtnPanelDaily");
         Assert.Equal(4, CreatDataJson.SaveAchievement.DailyLogin);
-        Assert.Equal(DateTime.Now.Day, Saved.DayCurrent);
+        Assert.Equal(Day(DateTime.Today), Saved.DayCurrent);
         Assert.Equal(29, Saved.NumberDayReset);
 
         Restart();
         ToMenu();
         Assert.Equal(4, CreatDataJson.SaveAchievement.DailyLogin);
-        Calendar(1, DateTime.Now.Day + 5, 30);
+        // The same date a month earlier is a new day, and not the day before.
+        Calendar(1, Day(DateTime.Today.AddMonths(-1)), 30);
         Run("tap BtnPanelDaily");
         Assert.Equal(0, CreatDataJson.SaveAchievement.DailyLogin);
+        Assert.Equal(29, Saved.NumberDayReset);
     }
 
     [Fact]
     public void DailyLogin_TileClaimedOnce_CalendarMovesOnlyPastAClaimedTile()
     {
         ToMenu();
-        Calendar(1, DateTime.Now.Day % 28 + 1, 30);
+        Calendar(1, Day(DateTime.Today.AddDays(-1)), 30);
         Run("tap BtnPanelDaily");
         Assert.Equal(1, Saved.DayReward);
         Run("tap Day1");
@@ -124,6 +127,8 @@ public class DailyTests : SceneTest
         Assert.Equal(1, PlayerPrefs.GetInt("CountClampDaily"));
         Assert.False(Tappable("BuyCoin"));
         Assert.False(Tappable("FinishAllDaily"));
+        Assert.False(Tappable("Finish3Mission"));
+        Assert.False(Tappable("Use120Stamina"));
     }
 
     [Fact]

@@ -99,6 +99,9 @@ public class MenuTests : SceneTest
         Assert.False(Shown("ShopItem3/ImgLock"));
         Run("tap ShopItem1");
         Assert.Equal(400, Info.Coin);
+        // Rows of the scene before the restart no longer answer a purchase.
+        Run("tap ShopItem3");
+        Assert.Equal(new[] { 1, 3 }, PanelShopControl.ListIDBuy.ListId);
     }
 
     [Fact]

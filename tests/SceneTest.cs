@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -68,14 +67,6 @@ public abstract class SceneTest : IDisposable
     void Unload()
     {
         GameScene.Unload();
-        // Shop rows subscribe to these static events and never leave them; a new scene starts clean.
-        foreach (var type in new[] { typeof(ShopItem), typeof(PanelShopControl) })
-        {
-            foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
-            {
-                field.SetValue(null, null);
-            }
-        }
     }
 
     public void Dispose()
