@@ -192,7 +192,7 @@ public class PanelShopNew : MonoBehaviour
     #region RegisterEvent
     /// <summary>
     /// Items in the scroll lists raise EventID.ShopItem with their ItemObject on tap; the handler
-    /// is never unregistered in the shown code.
+    /// is never unregistered.
     /// </summary>
     private void RegisterEvent()
     {

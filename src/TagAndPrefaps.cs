@@ -33,8 +33,8 @@ public class TagAndPrefaps : MonoBehaviour
     }
     void Start()
     {
-        // Spawns a Hit effect well below the scene at start-up, presumably so the effect pool has
-        // one instance ready before combat.
+        // Spawns a Hit effect well below the scene at start-up, so the effect pool has one
+        // instance ready before combat.
         GameData.Instance.effects.Spawn(_effects.Hit, Vector3.down * 10, Quaternion.identity);
     }
 
