@@ -7,7 +7,7 @@ public class FinishMission : ItemBase
     private void OnTriggerEnter2D(Collider2D other)
     {
         // Only the player triggers the finish.
-        if (other.CompareTag("Player"))
+        if (other.CompareTag(TagAndPrefaps.PlayerTag))
         {
             // Level 0 or below is the tutorial: it returns home, re-enables the menu player views
             // and records the tutorial as done instead of showing the win screen.

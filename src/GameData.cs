@@ -147,7 +147,7 @@ public class GameData : MonoBehaviour
     {
         // The player must be found before ChangeSword, ChangeTextureRank and the camera target.
         // Each of these dereferences PlayerObj.
-        PlayerObj = GameObject.FindWithTag("Player");
+        PlayerObj = GameObject.FindWithTag(TagAndPrefaps.PlayerTag);
         InitPools();
         RegisterEvent();
         ChangeSword();

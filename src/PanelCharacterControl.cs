@@ -177,7 +177,7 @@ public class PanelCharacterControl : MonoBehaviour
     public void BtnGiap()
     {
         SoundController.Instance.PlaySound(SoundController.Instance.Sound.Ui_Button_In, 1);
-        GameData.Instance.TypeSlotEquip = "Armor";
+        GameData.Instance.TypeSlotEquip = TagAndPrefaps.eam;
         GameData.Instance.ShowPanelInventory();
         GameData.Instance.PanelInventory.GetComponent<PanelInventoryControl>().CheckInventoryAmor();
 
@@ -215,7 +215,7 @@ public class PanelCharacterControl : MonoBehaviour
     public void BtnVukhi()
     {
         SoundController.Instance.PlaySound(SoundController.Instance.Sound.Ui_Button_In, 1);
-        GameData.Instance.TypeSlotEquip = "Weapon";
+        GameData.Instance.TypeSlotEquip = TagAndPrefaps.es;
         GameData.Instance.ShowPanelInventory();
         GameData.Instance.PanelInventory.GetComponent<PanelInventoryControl>().ButtonWeapons();
 
@@ -249,7 +249,7 @@ public class PanelCharacterControl : MonoBehaviour
     public void BtnCoVat()
     {
         SoundController.Instance.PlaySound(SoundController.Instance.Sound.Ui_Button_In, 1);
-        GameData.Instance.TypeSlotEquip = "Artifact";
+        GameData.Instance.TypeSlotEquip = TagAndPrefaps.eat;
         GameData.Instance.ShowPanelInventory();
         GameData.Instance.PanelInventory.GetComponent<PanelInventoryControl>().ButtonArtifacts();
 
@@ -287,7 +287,7 @@ public class PanelCharacterControl : MonoBehaviour
     public void BtnSpell1()
     {
         SoundController.Instance.PlaySound(SoundController.Instance.Sound.Ui_Button_In, 1);
-        GameData.Instance.TypeSlotEquip = "spell";
+        GameData.Instance.TypeSlotEquip = TagAndPrefaps.spell;
         GameData.Instance.ShowPanelInventory();
         GameData.Instance.PanelInventory.GetComponent<PanelInventoryControl>().ButtonSpells();
 
@@ -321,7 +321,7 @@ public class PanelCharacterControl : MonoBehaviour
     public void BtnSpell2()
     {
         SoundController.Instance.PlaySound(SoundController.Instance.Sound.Ui_Button_In, 1);
-        GameData.Instance.TypeSlotEquip = "spell";
+        GameData.Instance.TypeSlotEquip = TagAndPrefaps.spell;
         GameData.Instance.ShowPanelInventory();
         GameData.Instance.PanelInventory.GetComponent<PanelInventoryControl>().CheckInventorySpell();
 

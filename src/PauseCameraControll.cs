@@ -4,7 +4,7 @@ public class PauseCameraControll : MonoBehaviour
 {
 	public EMiniBossController EMiniBossController;
     void OnTriggerEnter2D(Collider2D other){
-		if (other.CompareTag ("Player")) {
+		if (other.CompareTag (TagAndPrefaps.PlayerTag)) {
 			GameData.Instance.ProCamera2D.FollowHorizontal = false;
 			if (this.EMiniBossController != null) {
 				this.EMiniBossController.Active = true;

@@ -15,7 +15,7 @@ public class TruMauPlayer : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D other)
     {
-        if (other.CompareTag("Player"))
+        if (other.CompareTag(TagAndPrefaps.PlayerTag))
         {
             other.GetComponent<PlayerController>().XuLyMauPlayer(-_dame);         
         }
