@@ -282,53 +282,53 @@ public class GameData : MonoBehaviour
     }
     public void ChangeSword()
     {
-        GameObject[] arr = PlayerObj.GetComponent<PlayerController>().Sword;
-        foreach (GameObject item in arr)
+        GameObject[] swords = PlayerObj.GetComponent<PlayerController>().Sword;
+        foreach (GameObject item in swords)
         {
             item.SetActive(false);
         }
-        GameObject[] arr1 = PanelMainMenu.GetComponent<MainMenuControl>().SwordUI;
-        foreach (GameObject item in arr1)
+        GameObject[] swordsUi = PanelMainMenu.GetComponent<MainMenuControl>().SwordUI;
+        foreach (GameObject item in swordsUi)
         {
             item.SetActive(false);
         }
-        GameObject[] arr2 = PanelMainMenu.GetComponent<MainMenuControl>().ParticleSwordUI;
-        foreach (GameObject item in arr2)
+        GameObject[] particlesUi = PanelMainMenu.GetComponent<MainMenuControl>().ParticleSwordUI;
+        foreach (GameObject item in particlesUi)
         {
             item.SetActive(false);
         }
-        GameObject[] arr3 = PlayerObj.GetComponent<PlayerController>().ParticleSword;
-        foreach (GameObject item in arr3)
+        GameObject[] particles = PlayerObj.GetComponent<PlayerController>().ParticleSword;
+        foreach (GameObject item in particles)
         {
             item.SetActive(false);
         }
         if (CreatDataJson.ChangeSword != null)
         {
-            arr[CreatDataJson.ChangeSword.Id].SetActive(true);
-            arr1[CreatDataJson.ChangeSword.Id].SetActive(true);
+            swords[CreatDataJson.ChangeSword.Id].SetActive(true);
+            swordsUi[CreatDataJson.ChangeSword.Id].SetActive(true);
             // The particle arrays are indexed one lower than the sword arrays. Index 0 of the
             // sword arrays is the default sword, and it has no particle. For example, Id 3 turns
             // on Sword[3] and SwordUI[3], but ParticleSword[2] and ParticleSwordUI[2].
-            arr3[CreatDataJson.ChangeSword.Id - 1].SetActive(true);
-            arr2[CreatDataJson.ChangeSword.Id - 1].SetActive(true);
+            particles[CreatDataJson.ChangeSword.Id - 1].SetActive(true);
+            particlesUi[CreatDataJson.ChangeSword.Id - 1].SetActive(true);
         }
         else
         {
             // With no sword chosen, only the default sword shows, and all sword particles stay
             // off.
-            arr[0].SetActive(true);
-            arr1[0].SetActive(true);
+            swords[0].SetActive(true);
+            swordsUi[0].SetActive(true);
         }
     }
     public void ChangeTextureRank()
     {
-        GameObject[] arrRank = PlayerObj.GetComponent<PlayerController>().RankMesh;
-        foreach (var item in arrRank)
+        GameObject[] rankMeshes = PlayerObj.GetComponent<PlayerController>().RankMesh;
+        foreach (var item in rankMeshes)
         {
             item.SetActive(false);
         }
-        GameObject[] arrRank2 = PanelMainMenu.GetComponent<MainMenuControl>().RankMeshUI;
-        foreach (var item in arrRank2)
+        GameObject[] rankMeshesUi = PanelMainMenu.GetComponent<MainMenuControl>().RankMeshUI;
+        foreach (var item in rankMeshesUi)
         {
             item.SetActive(false);
         }
@@ -337,8 +337,8 @@ public class GameData : MonoBehaviour
         // to 4 set an outline texture. Any other rank keeps the texture already on the material.
         if (rank <= 2)
         {
-            arrRank[0].SetActive(true);
-            arrRank2[0].SetActive(true);
+            rankMeshes[0].SetActive(true);
+            rankMeshesUi[0].SetActive(true);
             if (rank == 1)
             {
                 PlayerController.Ins.OutlineObj.SetTexture("_Texture", TexturePlayer[0]);
@@ -350,8 +350,8 @@ public class GameData : MonoBehaviour
         } 
         else
         {
-            arrRank[1].SetActive(true);
-            arrRank2[1].SetActive(true);
+            rankMeshes[1].SetActive(true);
+            rankMeshesUi[1].SetActive(true);
             if (rank == 3)
             {
                 PlayerController.Ins.OutlineObj.SetTexture("_Texture", TexturePlayer[2]);

@@ -25,8 +25,8 @@ public class ItemDailyLogin : MonoBehaviour
         BtnClamp.onClick.AddListener(ClampClick);
         // Id is 1-based; ReceivedDate index Id - 1 means day 1 maps to slot 0, so Id must be at
         // least 1.
-        bool check = PanelDailyControl.SaveDayDaily.ReceivedDate[Id - 1];
-        if (check == true)
+        bool received = PanelDailyControl.SaveDayDaily.ReceivedDate[Id - 1];
+        if (received == true)
         {
             CheNen.gameObject.SetActive(true);
             ImgClamed.gameObject.SetActive(true);
@@ -35,7 +35,7 @@ public class ItemDailyLogin : MonoBehaviour
         // day was not already collected.
         if (Id == PanelDailyControl.SaveDayDaily.DayReward)
         {
-            if (!check)
+            if (!received)
             {
                 BtnClamp.interactable = true;
                 ImgdayReward.gameObject.SetActive(true);
@@ -124,20 +124,20 @@ public class ItemDailyLogin : MonoBehaviour
     /// Amounts are added to the stored totals, then the new totals, not the deltas, are posted with
     /// BuyCoinSuccess.
     /// </summary>
-    void ClampCoinGem(int _c, int _g, int _s)
+    void ClampCoinGem(int coin, int gem, int stamina)
     {
         ActiveClamed();
         SaveDayDailyReceived();
-        CreatDataJson.SaveDataInfo.Coin += _c;
-        CreatDataJson.SaveDataInfo.Gem += _g;
-        CreatDataJson.SaveDataInfo.Stamina += _s;
+        CreatDataJson.SaveDataInfo.Coin += coin;
+        CreatDataJson.SaveDataInfo.Gem += gem;
+        CreatDataJson.SaveDataInfo.Stamina += stamina;
         CreatDataJson.SaveSetDataInfo();
         //event
-        CoinGem _CG = new CoinGem();
-        _CG.Coin = CreatDataJson.SaveDataInfo.Coin;
-        _CG.Gem = CreatDataJson.SaveDataInfo.Gem;
-        _CG.Stamina = CreatDataJson.SaveDataInfo.Stamina;
-        this.PostEvent(EventID.BuyCoinSuccess, _CG);
+        CoinGem coinGem = new CoinGem();
+        coinGem.Coin = CreatDataJson.SaveDataInfo.Coin;
+        coinGem.Gem = CreatDataJson.SaveDataInfo.Gem;
+        coinGem.Stamina = CreatDataJson.SaveDataInfo.Stamina;
+        this.PostEvent(EventID.BuyCoinSuccess, coinGem);
     }
     void ClampGradianShard()
     {

@@ -102,8 +102,8 @@ public class ItemDailyQuest : MonoBehaviour
 		string dataDayStr = PlayerPrefs.GetString("SaveDayDaily");
 		SaveDayDaily = JsonUtility.FromJson<SaveDay>(dataDayStr);
 		// Days are counted from DateTime.MinValue, so each date has its own number.
-		int dayCpl = (DateTime.Today - DateTime.MinValue).Days;
-		if (dayCpl != PlayerPrefs.GetInt("DayResetQuest", SaveDayDaily.DayCurrent))
+		int dayCurrent = (DateTime.Today - DateTime.MinValue).Days;
+		if (dayCurrent != PlayerPrefs.GetInt("DayResetQuest", SaveDayDaily.DayCurrent))
 		{
 			PlayerPrefs.DeleteKey("ClampAllRequest");
 			PlayerPrefs.DeleteKey("ClampQuestGem");
@@ -119,7 +119,7 @@ public class ItemDailyQuest : MonoBehaviour
 			PlayerPrefs.DeleteKey("Finish3Mission");
 
 		}
-		PlayerPrefs.SetInt("DayResetQuest", dayCpl);
+		PlayerPrefs.SetInt("DayResetQuest", dayCurrent);
 
 	}
 
@@ -355,13 +355,13 @@ public class ItemDailyQuest : MonoBehaviour
 	private void ClampClick()
 	{
 		BtnClamp.interactable = false;
-		int ID;
+		int count;
 		switch (DailyData.TypeItemQuest)
 		{
 			case TypeDailyQuest.BuyCoin:
-				ID = PlayerPrefs.GetInt("BuycoinX1", 0);
-				ID++;
-				PlayerPrefs.SetInt("BuycoinX1", ID);
+				count = PlayerPrefs.GetInt("BuycoinX1", 0);
+				count++;
+				PlayerPrefs.SetInt("BuycoinX1", count);
 				SaveClampDaily();
 
 
@@ -397,10 +397,10 @@ public class ItemDailyQuest : MonoBehaviour
 				break;
 			case TypeDailyQuest.FinishAllDaily:
 				// 0 becomes 2, which is the value the != 2 and == 2 checks test for.
-				ID = PlayerPrefs.GetInt("ClampAllRequest", 0);
-				ID += 2;
+				count = PlayerPrefs.GetInt("ClampAllRequest", 0);
+				count += 2;
 
-				PlayerPrefs.SetInt("ClampAllRequest", ID);
+				PlayerPrefs.SetInt("ClampAllRequest", count);
 				SaveClampDaily();
 				break;
 			default:

@@ -54,7 +54,7 @@ public class PanelCharacterControl : MonoBehaviour
     /// Coin cost of the next level. LoadText recomputes it, so BtnUpgrade always compares coins
     /// against the cost last shown on screen.
     /// </summary>
-    int _scotLevelUp = 100;
+    int _costLevelUp = 100;
 
     public void Start()
     {
@@ -65,7 +65,7 @@ public class PanelCharacterControl : MonoBehaviour
     }
 
     /// <summary>
-    /// Refreshes every label from the saved data and recomputes _scotLevelUp and _rankUp. Call it
+    /// Refreshes every label from the saved data and recomputes _costLevelUp and _rankUp. Call it
     /// again after any change to level, rank, coins or shards.
     /// </summary>
     void LoadText()
@@ -104,27 +104,27 @@ public class PanelCharacterControl : MonoBehaviour
         //UNLCOK LV
         if (player.Level <= 10)
         {
-            _scotLevelUp = player.Level * 100;
+            _costLevelUp = player.Level * 100;
         }
         else if (player.Level <= 20)
         {
-            _scotLevelUp = player.Level * 100 + 100;
+            _costLevelUp = player.Level * 100 + 100;
         }
         else if (player.Level <= 30)
         {
-            _scotLevelUp = player.Level * 100 + 300;
+            _costLevelUp = player.Level * 100 + 300;
         }
         else if (player.Level <= 40)
         {
-            _scotLevelUp = player.Level * 100 + 400;
+            _costLevelUp = player.Level * 100 + 400;
         }
         else
         {
-            _scotLevelUp = player.Level * 100 + 500;
+            _costLevelUp = player.Level * 100 + 500;
         }
 
         // Shows the current coins against the required amount, e.g. "1500/1200".
-        _textCoinUpLv.text = CreatDataJson.SaveDataInfo.Coin + "/" + _scotLevelUp;
+        _textCoinUpLv.text = CreatDataJson.SaveDataInfo.Coin + "/" + _costLevelUp;
         //UNLCOK RANK
         if (player.Rank == 2)
         {
@@ -460,14 +460,14 @@ public class PanelCharacterControl : MonoBehaviour
     {
         Player player = CreatDataJson.ListDataPlayer[PlayerController.Ins.id];
 
-        if (CreatDataJson.SaveDataInfo.Coin >= _scotLevelUp)
+        if (CreatDataJson.SaveDataInfo.Coin >= _costLevelUp)
         {
             // Level cap by rank: rank 1 or lower stops at 40, rank 2 at 60, rank 3 at 80 and rank
             // 4 at 100.
             if (player.Level < 40 || (player.Level < 60 && player.Rank == 2) || (player.Level < 80 && player.Rank == 3) || (player.Level < 100 && player.Rank == 4))
             {
                 // The coins are saved and announced before the player itself is saved.
-                CreatDataJson.SaveDataInfo.Coin -= _scotLevelUp;
+                CreatDataJson.SaveDataInfo.Coin -= _costLevelUp;
                 CreatDataJson.SaveSetDataInfo();
                 GameData.Instance.OnCoinChanged.Invoke(CreatDataJson.SaveDataInfo.Coin);
 

@@ -455,9 +455,9 @@ public class PanelShopNew : MonoBehaviour
     /// Keeps the button's y and sets only its anchored x; VtPos is a reused scratch vector, so its
     /// z is whatever the previous call left, which is always 0.
     /// </summary>
-    private void SetAnchorPosition(Button Btn, float detaX)
+    private void SetAnchorPosition(Button Btn, float posX)
     {
-        VtPos.x = detaX;
+        VtPos.x = posX;
         VtPos.y = Btn.rectTransform().anchoredPosition.y;
         Btn.rectTransform().anchoredPosition = VtPos;
     }

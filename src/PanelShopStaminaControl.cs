@@ -42,20 +42,20 @@ public class PanelShopStaminaControl : MonoBehaviour
         // Equal gems are enough: 10 gems buying a 10-gem pack leaves 0.
         if (_gem >= NumGem)
         {
-            CoinGem _cg = new CoinGem();
+            CoinGem coinGem = new CoinGem();
             
             _gem -= NumGem;
-            _cg.Gem = _gem;
+            coinGem.Gem = _gem;
             CreatDataJson.SaveDataInfo.Gem = _gem;
 
             _stamina += NumStamina;
-            _cg.Stamina = _stamina;
+            coinGem.Stamina = _stamina;
             CreatDataJson.SaveDataInfo.Stamina = _stamina;
 
             CreatDataJson.SaveSetDataInfo();
 
             // Listeners receive the new totals after the save, not the deltas.
-            this.PostEvent(EventID.BuyStaminaSuccess, _cg);
+            this.PostEvent(EventID.BuyStaminaSuccess, coinGem);
 
             gameObject.SetActive(false);
         }

@@ -98,16 +98,16 @@ public class PanelThoaiControl : MonoBehaviour
 
     /// <summary>
     /// Clears the text, waits 1 s, then types it out over time seconds. SetUpdate(true) keeps
-    /// typing while timeScale is 0. ac must not be null because ac.Invoke is bound when the tween
-    /// is built.
+    /// typing while timeScale is 0. onComplete must not be null because onComplete.Invoke is
+    /// bound when the tween is built.
     /// </summary>
-    private IEnumerator Dotext(Text text, string txtThoai = null, Action ac = null, float time = 4f)
+    private IEnumerator Dotext(Text text, string txtThoai = null, Action onComplete = null, float time = 4f)
     {
         text.text = string.Empty;
         yield return new WaitForSeconds(1f);
         text.DOKill();
         text.DOText(txtThoai, time)
-            .OnComplete(ac.Invoke)
+            .OnComplete(onComplete.Invoke)
             .SetEase(Ease.Linear)
             .SetAutoKill(true)
             .SetUpdate(true);

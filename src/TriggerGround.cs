@@ -7,25 +7,25 @@ public class TriggerGround : ItemBase
     /// Guards against handling more than one impact before despawn; OnEnable clears it because
     /// pooled instances are reused.
     /// </summary>
-    private bool check;
+    private bool hit;
     public float Dame;
     private void OnEnable()
     {
-        check = false;
+        hit = false;
     }
     public void OnTriggerEnter2D(Collider2D other)
     {
         // Hitting the ground shatters the object without damage; hitting the player deals Dame
         // first.
-        if (other.CompareTag(TagAndPrefaps.GroundTag) && check == false)
+        if (other.CompareTag(TagAndPrefaps.GroundTag) && hit == false)
         {
-            check = true;
+            hit = true;
             GameData.Instance.effects.Spawn(TagAndPrefaps.Ins._effects.Davo, transform.position, transform.rotation);
             GameData.Instance.obstacles.Despawn(transform);
         }
-        else if (other.CompareTag(TagAndPrefaps.PlayerTag) && check == false)
+        else if (other.CompareTag(TagAndPrefaps.PlayerTag) && hit == false)
         {
-            check = true;
+            hit = true;
             other.GetComponent<PlayerController>().XuLyMauPlayer(-Dame);
             GameData.Instance.effects.Spawn(TagAndPrefaps.Ins._effects.Davo, transform.position, transform.rotation);
             GameData.Instance.obstacles.Despawn(transform);
@@ -37,12 +37,12 @@ public class TriggerGround : ItemBase
     /// </summary>
     public override void XuLyHp(float Dame)
     {
-        if (check)
+        if (hit)
         {
             return;
         }
 
-        check = true;
+        hit = true;
         base.XuLyHp(Dame);
         GameData.Instance.effects.Spawn(TagAndPrefaps.Ins._effects.Da_no, transform.position, transform.rotation);
         GameData.Instance.obstacles.Despawn(transform);
