@@ -60,7 +60,6 @@ public class LoadingController : MonoBehaviour
         
         
     }
-    static Action bdw;
     /// <summary>
     /// The callback runs synchronously while the screen is fully opaque, then the screen fades out
     /// over 0.3 s and deactivates itself.

@@ -182,7 +182,6 @@ public class PanelAchievementControl: MonoBehaviour
     /// </summary>
     bool CheckScrollActive(Image img,Image imgSelect)
     {
-        var check = img.sprite == imgSelect.sprite ? true : false;
-        return check;
+        return img.sprite == imgSelect.sprite;
     }
 }

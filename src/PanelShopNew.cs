@@ -184,8 +184,7 @@ public class PanelShopNew : MonoBehaviour
 
         // Resets the selection to the first item; YesBuy depends on IndexItem matching the shown
         // item.
-        EquipController sri = list[0].GetComponent<EquipController>();
-        SetData(sri);
+        SetData(list[0].GetComponent<EquipController>());
     }
     #endregion
 
@@ -224,27 +223,22 @@ public class PanelShopNew : MonoBehaviour
             case TypeItems.Weapon:
                 Icon.sprite = GameData.Instance.SpriteEs[io.Index];
                 IndexItem = io.Index;
-
-                EquipController sr = ListWeapons[io.Index - 1].GetComponent<EquipController>();
-                SetData(sr);
+                SetData(ListWeapons[io.Index - 1].GetComponent<EquipController>());
                 break;
             case TypeItems.Armor:
                 Icon.sprite = GameData.Instance.SpriteEam[io.Index];
                 IndexItem = io.Index;
-                sr = ListArmors[io.Index - 1].GetComponent<EquipController>();
-                SetData(sr);
+                SetData(ListArmors[io.Index - 1].GetComponent<EquipController>());
                 break;
             case TypeItems.Artifact:
                 Icon.sprite = GameData.Instance.SpriteEat[io.Index];
                 IndexItem = io.Index;
-                sr = ListArtifacts[io.Index - 1].GetComponent<EquipController>();
-                SetData(sr);
+                SetData(ListArtifacts[io.Index - 1].GetComponent<EquipController>());
                 break;
             case TypeItems.Spell:
                 Icon.sprite = GameData.Instance.SpriteEsp[io.Index];
                 IndexItem = io.Index;
-                sr = ListSpells[io.Index - 1].GetComponent<EquipController>();
-                SetData(sr);
+                SetData(ListSpells[io.Index - 1].GetComponent<EquipController>());
                 break;
         }
         Icon.SetNativeSize();

@@ -33,14 +33,12 @@ public class ShopItemNew : MonoBehaviour
 
 	bool CheckIndex()
 	{
-		bool result = Index == 1 ? true : false;
-		return result;
+		return Index == 1;
 	}
 
 	bool CheckIndexObj(int id)
 	{
-		bool result = id != Index ? false : true;
-		return result;
+		return id == Index;
 	}
 
 	void CheckIndex(ItemObject io)

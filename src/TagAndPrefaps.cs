@@ -80,35 +80,30 @@ public class TagAndPrefaps : MonoBehaviour
     [ContextMenu("AddRefereneAll")]
     public void AddRefereneAll()
     {
-        System.Reflection.FieldInfo[] hi = typeof(items).GetFields();
-        foreach (System.Reflection.FieldInfo ds in hi)
+        foreach (System.Reflection.FieldInfo field in typeof(items).GetFields())
         {
-            var model = Resources.Load<GameObject>("items/" + ds.Name);
-            _items.GetType().GetField(ds.Name).SetValue(_items, model);
+            var model = Resources.Load<GameObject>("items/" + field.Name);
+            _items.GetType().GetField(field.Name).SetValue(_items, model);
         }
-        System.Reflection.FieldInfo[] hi1 = typeof(enemy).GetFields();
-        foreach (System.Reflection.FieldInfo ds in hi1)
+        foreach (System.Reflection.FieldInfo field in typeof(enemy).GetFields())
         {
-            var model = Resources.Load<GameObject>("enemy/" + ds.Name);
-            _enemy.GetType().GetField(ds.Name).SetValue(_enemy, model);
+            var model = Resources.Load<GameObject>("enemy/" + field.Name);
+            _enemy.GetType().GetField(field.Name).SetValue(_enemy, model);
         }
-        System.Reflection.FieldInfo[] hi2 = typeof(obstacles).GetFields();
-        foreach (System.Reflection.FieldInfo ds in hi2)
+        foreach (System.Reflection.FieldInfo field in typeof(obstacles).GetFields())
         {
-            var model = Resources.Load<GameObject>("obstacles/" + ds.Name);
-            _obstacles.GetType().GetField(ds.Name).SetValue(_obstacles, model);
+            var model = Resources.Load<GameObject>("obstacles/" + field.Name);
+            _obstacles.GetType().GetField(field.Name).SetValue(_obstacles, model);
         }
-        System.Reflection.FieldInfo[] hi3 = typeof(effects).GetFields();
-        foreach (System.Reflection.FieldInfo ds in hi3)
+        foreach (System.Reflection.FieldInfo field in typeof(effects).GetFields())
         {
-            var model = Resources.Load<GameObject>("effects/" + ds.Name);
-            _effects.GetType().GetField(ds.Name).SetValue(_effects, model);
+            var model = Resources.Load<GameObject>("effects/" + field.Name);
+            _effects.GetType().GetField(field.Name).SetValue(_effects, model);
         }
-        System.Reflection.FieldInfo[] hi4 = typeof(equipment).GetFields();
-        foreach (System.Reflection.FieldInfo ds in hi4)
+        foreach (System.Reflection.FieldInfo field in typeof(equipment).GetFields())
         {
-            var model = Resources.Load<GameObject>("equipment/" + ds.Name);
-            _equipment.GetType().GetField(ds.Name).SetValue(_equipment, model);
+            var model = Resources.Load<GameObject>("equipment/" + field.Name);
+            _equipment.GetType().GetField(field.Name).SetValue(_equipment, model);
         }
     }
 
