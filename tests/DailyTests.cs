@@ -26,7 +26,7 @@ public class DailyTests : SceneTest
     }
 
     [Fact]
-    public void Job17_DailyLogin()
+    public void DailyLogin()
     {
         ToMenu();
         Run("tap BtnPanelDaily");
@@ -115,7 +115,7 @@ public class DailyTests : SceneTest
     }
 
     [Fact]
-    public void Job18_DailyQuests()
+    public void DailyQuests()
     {
         ToMenu();
         OpenQuests();

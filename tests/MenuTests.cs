@@ -24,7 +24,7 @@ public class MenuTests : SceneTest
     }
 
     [Fact]
-    public void Job13_EquipmentShop()
+    public void EquipmentShop()
     {
         ToMenu();
         int owned = CreatDataJson.ListDataEquip.Count;
@@ -71,7 +71,7 @@ public class MenuTests : SceneTest
     }
 
     [Fact]
-    public void Job14_Treasure()
+    public void Treasure()
     {
         ToMenu();
         Run("tap BtnPanelTreasure", "tap ShopItem2");
@@ -105,7 +105,7 @@ public class MenuTests : SceneTest
     }
 
     [Fact]
-    public void Job15_StaminaShop()
+    public void StaminaShop()
     {
         ToMenu();
         Info.Gem = 10;
@@ -134,7 +134,7 @@ public class MenuTests : SceneTest
     }
 
     [Fact]
-    public void Job16_GemShop()
+    public void GemShop()
     {
         ToMenu();
         Run("tap BtnShopGem", "tap GemItem3", "tap GemItem1");
@@ -195,7 +195,7 @@ public class MenuTests : SceneTest
     }
 
     [Fact]
-    public void Job19_AchievementTabs()
+    public void AchievementTabs()
     {
         ToMenu();
         Run("tap BtnPanelAchievement", "tap BtnAchie");
@@ -211,7 +211,7 @@ public class MenuTests : SceneTest
     }
 
     [Fact]
-    public void Job20_FacebookLogin()
+    public void FacebookLogin()
     {
         ToMenu();
         Run("tap BtnPanelSettings");
@@ -228,7 +228,7 @@ public class MenuTests : SceneTest
     }
 
     [Fact]
-    public void Job21_Countdown()
+    public void Countdown()
     {
         ToMenu();
         int left = Left();
@@ -258,7 +258,7 @@ public class MenuTests : SceneTest
     }
 
     [Fact]
-    public void Job22_ReferenceTools()
+    public void ReferenceTools()
     {
         var tags = Get<TagAndPrefaps>("TagAndPrefaps");
         tags._effects.Hit = null;
@@ -281,7 +281,7 @@ public class MenuTests : SceneTest
     }
 
     [Fact]
-    public void Job23_LoggingHelpers()
+    public void LoggingHelpers()
     {
         Debug.Messages.Clear();
         Common.Log("a");

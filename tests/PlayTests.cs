@@ -40,7 +40,7 @@ public class PlayTests : SceneTest
     }
 
     [Fact]
-    public void Job01_Boot()
+    public void Boot()
     {
         Assert.True(Shown("PanelLoading"));
         Assert.False(Shown("PanelLoading/BtnPlay"));
@@ -60,7 +60,7 @@ public class PlayTests : SceneTest
     }
 
     [Fact]
-    public void Job02_StaminaComesBack()
+    public void StaminaComesBack()
     {
         SetStamina(50);
         Away(37.9);
@@ -72,7 +72,7 @@ public class PlayTests : SceneTest
     }
 
     [Fact]
-    public void Job03_Tutorial()
+    public void Tutorial()
     {
         Do("wait 5", "tap BtnPlay", "wait 14");
         Assert.True(Shown("PanelThoai") && Shown("ButtonOk") && Shown("Finish"));
@@ -103,7 +103,7 @@ public class PlayTests : SceneTest
     }
 
     [Fact]
-    public void Job04_MainMenu()
+    public void MainMenu()
     {
         ToMenu();
         Assert.Equal(("120", "500", "20"), (Txt("PanelMainMenu/_textStamina"), Txt("PanelMainMenu/_textCoin"), Txt("PanelMainMenu/_textGem")));
@@ -125,7 +125,7 @@ public class PlayTests : SceneTest
     }
 
     [Fact]
-    public void Job05_PlayLevel()
+    public void PlayLevel()
     {
         CreatDataJson.ChangeSpell1 = Piece("Spell1");
         Play();
@@ -140,7 +140,7 @@ public class PlayTests : SceneTest
     }
 
     [Fact]
-    public void Job06_Fight()
+    public void Fight()
     {
         Play("down BtnRight", "wait 1", "up BtnRight");
         Assert.InRange(GameScene.Player.transform.position.x, 4.9f, 5.5f);
@@ -159,7 +159,7 @@ public class PlayTests : SceneTest
     }
 
     [Fact]
-    public void Job07_Hazards()
+    public void Hazards()
     {
         Play("enter Wolf/Hurt");
         Assert.Equal(0.98f, Hp, 3);
@@ -178,7 +178,7 @@ public class PlayTests : SceneTest
     }
 
     [Fact]
-    public void Job08_Win()
+    public void Win()
     {
         Play("enter Finish", "wait 1");
         Assert.True(Shown("PanelWin"));
@@ -196,7 +196,7 @@ public class PlayTests : SceneTest
     }
 
     [Fact]
-    public void Job09_LoseAndContinue()
+    public void LoseAndContinue()
     {
         Hero.Hp = 10;
         Info.Coin = 1500;
@@ -223,7 +223,7 @@ public class PlayTests : SceneTest
     }
 
     [Fact]
-    public void Job10_PauseHomeRestartNext()
+    public void PauseHomeRestartNext()
     {
         Play("tap BtnPause");
         Assert.Equal(0f, Time.timeScale);
@@ -270,7 +270,7 @@ public class PlayTests : SceneTest
     }
 
     [Fact]
-    public void Job11_HeroLevelAndRank()
+    public void HeroLevelAndRank()
     {
         Info.Coin = 1000;
         ToMenu();
@@ -379,7 +379,7 @@ public class PlayTests : SceneTest
     }
 
     [Fact]
-    public void Job12_Equipment()
+    public void Equipment()
     {
         CreatDataJson.ListDataEquip.Add(Piece("Sword2"));
         CreatDataJson.ListDataEquip.Add(Piece("Armor1"));
