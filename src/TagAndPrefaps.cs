@@ -44,30 +44,28 @@ public class TagAndPrefaps : MonoBehaviour
     {
         // The generated class gets one public GameObject field per prefab found under
         // Resources/FolderName, named exactly as the prefab.
-        string sInData = string.Empty;
-        List<GameObject> AllRow = Resources.LoadAll<GameObject>(FolderName).ToList();
-        foreach (GameObject row in AllRow)
+        string fields = string.Empty;
+        foreach (GameObject prefab in Resources.LoadAll<GameObject>(FolderName))
         {            
-            sInData += "public GameObject " + row.name + ";";
+            fields += "public GameObject " + prefab.name + ";";
         }
         // Emitted as one line; the class name is FolderName itself, so FolderName must be a valid
         // C# identifier and match a Resources folder.
-        string data = "using System;using UnityEngine;[Serializable]public class " + FolderName + "{" + sInData + "}";
+        string data = "using System;using UnityEngine;[Serializable]public class " + FolderName + "{" + fields + "}";
         print("Data: " + data);
 
 
-        string path = Application.dataPath;
-        string nameTxt = path + "/" + FolderName + ".cs";
+        string filePath = Application.dataPath + "/" + FolderName + ".cs";
 
         // Either branch replaces the whole file, so hand edits to the generated class are lost on
         // each run.
-        if (File.Exists(nameTxt))
+        if (File.Exists(filePath))
         {
-            File.WriteAllText(nameTxt, data);
+            File.WriteAllText(filePath, data);
         }
         else
         {
-            StreamWriter _file = File.CreateText(nameTxt);
+            StreamWriter _file = File.CreateText(filePath);
             _file.WriteLine(data);
             _file.Close();
         }
